@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class EndOfCircusChallenge : MonoBehaviour 
+{
+	void OnTriggerEnter2D(Collider2D coll)
+	{
+		if(coll.gameObject.tag == "Player")
+		{
+			// A reward is paid on every entry by the player.
+			CircusLevelController.challangeSuccess();
+		}
+	}
+}

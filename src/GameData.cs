@@ -1,0 +1,38 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class GameData : MonoBehaviour 
+{
+	public static Dictionary<string, int> coinAmounts = new Dictionary<string, int>();
+
+	void Start()
+	{
+		// The config is read one second later, and this object survives scene loads so the table
+		// persists.
+		Invoke("GetData", 1);
+		DontDestroyOnLoad(gameObject);
+	}
+
+	public static int CoinsToDrop(string enemyName)
+	{
+		if(coinAmounts.ContainsKey(enemyName))
+		{
+			return coinAmounts[enemyName];
+		}else{
+			// Enemies missing from config drop 1 to 5 coins, since the int upper bound is
+			// exclusive.
+			return UnityEngine.Random.Range(1,6);
+		}
+	}
+
+	void GetData()
+	{	
+		JSONObject data = new JSONObject(SpilGames.Unity.Spil.Instance.GetConfigValue("enemycoindrop"), -2, false, false);
+		for(int i = 0 ; i < data.Count ; i++)
+		{
+			// Add throws on a key already present, so running this twice in one session would
+			// fail.
+			coinAmounts.Add(data.keys[i], (int)data.GetField(data.keys[i]).n);
+		}
+	}
+}
