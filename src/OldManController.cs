@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using System.Collections.Generic;
 
 public class OldManController : WizardBehaviour {

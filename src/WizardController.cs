@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 
 public class WizardController : WizardBehaviour {
 	Animator m_animatorController;
