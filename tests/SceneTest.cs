@@ -116,7 +116,7 @@ public abstract class SceneTest
 	{
 		GameObject shot = Solid (Prefab (name), 0.3f, 0.3f);
 		shot.AddComponent<T> ();
-		shot.AddComponent<Rigidbody2D> ().gravityScale = 0;
+		(shot.GetComponent<Rigidbody2D> () ?? shot.AddComponent<Rigidbody2D> ()).gravityScale = 0;
 		return shot;
 	}
 
