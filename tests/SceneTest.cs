@@ -114,7 +114,7 @@ public abstract class SceneTest
 
 	protected static GameObject Shot<T> (string name = "Shot") where T : Component
 	{
-		GameObject shot = Solid (Prefab (name), 0.3f, 0.3f);
+		GameObject shot = Solid (Prefab (name), 0.1f, 0.1f);
 		shot.AddComponent<T> ();
 		(shot.GetComponent<Rigidbody2D> () ?? shot.AddComponent<Rigidbody2D> ()).gravityScale = 0;
 		return shot;

@@ -151,8 +151,10 @@ namespace UnityEngine
 					if (a.gameObject == b.gameObject || (a.GetComponent<Rigidbody2D> () == null && b.GetComponent<Rigidbody2D> () == null))
 						continue;
 					bool trigger = a.isTrigger || b.isTrigger;
-					// Solid pairs count when they touch, triggers when they overlap.
-					if (Overlaps (a, b, trigger ? 1e-4f : -1e-3f) && touching.Add (new Pair { a = a, b = b, trigger = trigger }))
+					// A body meets a level solid when they touch (it is pushed out to touching);
+					// triggers and two bodies when they overlap.
+					bool overlap = trigger || (a.GetComponent<Rigidbody2D> () != null && b.GetComponent<Rigidbody2D> () != null);
+					if (Overlaps (a, b, overlap ? 1e-4f : -1e-3f) && touching.Add (new Pair { a = a, b = b, trigger = trigger }))
 						order.Add (new Pair { a = a, b = b, trigger = trigger });
 				}
 			HashSet<Pair> before = contacts;
