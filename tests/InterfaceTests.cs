@@ -216,12 +216,12 @@ public class InterfaceTests : SceneTest
 		Assert.Equal (0, PixelData.coins);
 		Assert.Contains ("Not initialized", log.ToString ());
 		Assert.Contains ("not found", log.ToString ());
-		iap.BuyProductID (pack3);
+		shop.BuyCoinPack2 ();
 		Run (0.05f);
-		Assert.Equal (10000, PixelData.coins);
+		Assert.Equal (5000, PixelData.coins);
 		Assert.True (ShopUIController.purchaseSuccessPanel.activeSelf);
-		Assert.Matches ("iapPurchased: " + pack3 + " order [0-9a-f-]{36}", log.ToString ());
-		Assert.Contains ("coins delta 10000 balance 10000", log.ToString ());
+		Assert.Matches ("iapPurchased: " + pack2 + " order [0-9a-f-]{36}", log.ToString ());
+		Assert.Contains ("coins delta 5000 balance 5000", log.ToString ());
 	}
 
 	[Fact]

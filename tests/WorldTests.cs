@@ -35,7 +35,7 @@ public class WorldTests : SceneTest
 		WizardController.moveRight = false;
 		Run (0.05f);
 		Assert.True (ui.doorButton.activeSelf);
-		ui.OpenDoor ();
+		wizard.OpenDoor ();
 		Run (0.05f);
 		Assert.Equal (46, Application.loadedLevel);
 		Assert.Equal (new [] { 1, 9 }, new [] { PlayerPrefs.GetInt ("UnlockedLevel_2"), PlayerPrefs.GetInt ("Coins") });
