@@ -85,7 +85,11 @@ namespace UnityEngine
 					Call (t.owner, t.method);
 			foreach (Timed t in s_later.FindAll (t => t.frame < frameCount)) {
 				s_later.Remove (t);
-				t.action ();
+				try {
+					t.action ();
+				} catch (Exception e) {
+					Console.Error.WriteLine (e);
+				}
 			}
 			Camera.UpdateVisibility ();
 			foreach (Timed t in Due (s_destroys))

@@ -239,7 +239,7 @@ namespace UnityEngine
 		/// </summary>
 		public static float Range (float min, float max)
 		{
-			return min + (float)s_random.NextDouble () * (max - min);
+			return min + (float)s_random.Next (int.MaxValue) / (int.MaxValue - 1) * (max - min);
 		}
 	}
 }

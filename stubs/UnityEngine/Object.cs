@@ -280,7 +280,7 @@ namespace UnityEngine
 			set {
 				m_enabled = value;
 				if (this is MonoBehaviour)
-					EngineLoop.Refresh ((MonoBehaviour)this, false);
+					EngineLoop.Refresh ((MonoBehaviour)this, !EngineLoop.inFrame);
 			}
 		}
 	}
