@@ -205,8 +205,8 @@ public abstract class SceneTest
 		return EngineLoop.objects.Count (go => go.name == name && go.activeInHierarchy);
 	}
 
-	protected static List<T> All<T> ()
+	protected static List<T> All<T> () where T : Component
 	{
-		return EngineLoop.objects.Where (go => go.activeInHierarchy).Select (go => go.GetComponent<T> ()).Where (c => c != null).ToList ();
+		return EngineLoop.Active<T> ().ToList ();
 	}
 }

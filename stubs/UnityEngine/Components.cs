@@ -50,17 +50,8 @@ namespace UnityEngine
 		/// </summary>
 		internal static void UpdateVisibility ()
 		{
-			List<Camera> cameras = new List<Camera> ();
-			List<Renderer> renderers = new List<Renderer> ();
-			foreach (GameObject go in EngineLoop.objects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components) {
-						if (c is Camera && ((Camera)c).enabled)
-							cameras.Add ((Camera)c);
-						if (c is Renderer)
-							renderers.Add ((Renderer)c);
-					}
-			foreach (Renderer r in renderers) {
+			List<Camera> cameras = new List<Camera> (EngineLoop.Active<Camera> ()).FindAll (c => c.enabled);
+			foreach (Renderer r in EngineLoop.Active<Renderer> ()) {
 				Bounds b = r.bounds;
 				bool seen = false;
 				foreach (Camera cam in cameras) {

@@ -158,13 +158,21 @@ namespace UnityEngine
 			return due;
 		}
 
-		internal static IEnumerable<MonoBehaviour> Behaviours ()
+		/// <summary>
+		/// The live components of type T on active objects, in the order the objects were made.
+		/// </summary>
+		internal static IEnumerable<T> Active<T> () where T : Component
 		{
 			foreach (GameObject go in objects.ToArray ())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray ())
-						if (c is MonoBehaviour && !c.destroyed)
-							yield return (MonoBehaviour)c;
+						if (c is T && !c.destroyed)
+							yield return (T)c;
+		}
+
+		internal static IEnumerable<MonoBehaviour> Behaviours ()
+		{
+			return Active<MonoBehaviour> ();
 		}
 
 		static void EnsureStarted (MonoBehaviour mb)
@@ -236,7 +244,7 @@ namespace UnityEngine
 				mb.awoken = true;
 				Call (mb, "Awake");
 			}
-			bool on = active && mb.enabled && mb.awoken && !mb.destroyed;
+			bool on = active && mb.enabled && mb.awoken;
 			if (on && !mb.live) {
 				mb.live = true;
 				Call (mb, "OnEnable");

@@ -87,13 +87,7 @@ namespace UnityEngine
 
 		static List<Collider2D> Colliders ()
 		{
-			List<Collider2D> list = new List<Collider2D> ();
-			foreach (GameObject go in EngineLoop.objects)
-				if (go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is Collider2D && ((Collider2D)c).enabled && !c.destroyed)
-							list.Add ((Collider2D)c);
-			return list;
+			return new List<Collider2D> (EngineLoop.Active<Collider2D> ()).FindAll (c => c.enabled);
 		}
 
 		static bool Overlaps (Collider2D a, Collider2D b, float margin)
@@ -148,14 +142,14 @@ namespace UnityEngine
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++) {
 					Collider2D a = colliders [i], b = colliders [j];
-					if (a.gameObject == b.gameObject || (a.GetComponent<Rigidbody2D> () == null && b.GetComponent<Rigidbody2D> () == null))
+					bool bodyA = a.GetComponent<Rigidbody2D> () != null, bodyB = b.GetComponent<Rigidbody2D> () != null;
+					if (a.gameObject == b.gameObject || (!bodyA && !bodyB))
 						continue;
-					bool trigger = a.isTrigger || b.isTrigger;
+					Pair pair = new Pair { a = a, b = b, trigger = a.isTrigger || b.isTrigger };
 					// A body meets a level solid when they touch (it is pushed out to touching);
 					// triggers and two bodies when they overlap.
-					bool overlap = trigger || (a.GetComponent<Rigidbody2D> () != null && b.GetComponent<Rigidbody2D> () != null);
-					if (Overlaps (a, b, overlap ? 1e-4f : -1e-3f) && touching.Add (new Pair { a = a, b = b, trigger = trigger }))
-						order.Add (new Pair { a = a, b = b, trigger = trigger });
+					if (Overlaps (a, b, pair.trigger || (bodyA && bodyB) ? 1e-4f : -1e-3f) && touching.Add (pair))
+						order.Add (pair);
 				}
 			HashSet<Pair> before = contacts;
 			contacts = touching;
