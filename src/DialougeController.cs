@@ -58,12 +58,12 @@ public class DialougeController : MonoBehaviour
     }
     void FadeUp ()
     {
-        // FadeIn and FadeOut are not stopped before starting. On a quick exit and re-enter both
-        // can run at once and work against each other.
+        StopCoroutine ("FadeOut");
         StartCoroutine ("FadeIn");
     }
     void FadeDown ()
     {
+        StopCoroutine ("FadeIn");
         StartCoroutine ("FadeOut");
     }
 

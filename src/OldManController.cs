@@ -32,8 +32,7 @@ public class OldManController : WizardBehaviour {
 				transform.position = Checkpoints[ i+1].position;
 				dialouge.key = keys[ i];
 
-				// The assignment inside this log call replaces the key with keys[i+1].
-				Debug.Log( dialouge.key = keys[ i+1]);
+				Debug.Log( dialouge.key = keys[ i]);
 			}
 		}
 

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -114,27 +116,41 @@ public class WorldTests : SceneTest
 	public void J38_OldManPicksHisLineByProgressAndTheBubbleFadesWithTheWizard ()
 	{
 		CultureInfo.CurrentUICulture = new CultureInfo ("en-US");
-		PlayerPrefs.SetInt ("UnlockedLevel_11", 1);
+		Console.SetError (log);
 		WizardController wizard = Wizard (-10, 1);
 		wizard.GetComponent<Rigidbody2D> ().gravityScale = 0;
-		GameObject talk = Solid (Make ("OldMan", 0, 1), 2, 2, true);
-		DialougeController dialogue = talk.AddComponent<DialougeController> ();
-		dialogue.speechBubbleSprite = Add<SpriteRenderer> ("Bubble");
-		dialogue.speechBubbleSprite.color = new Color (1, 1, 1, 0);
-		dialogue.speechBubbleText = Add<Text> ("BubbleText");
-		dialogue.speechBubbleText.color = new Color (0, 0, 0, 0);
-		dialogue.fadeSpeed = 0.05f;
-		OldManController oldMan = talk.AddComponent<OldManController> ();
-		oldMan.dialouge = dialogue;
-		oldMan.Checkpoints = Enumerable.Range (0, 6).Select (i => Make ("Spot", i * 3, 1).transform).ToList ();
-		Run (0.1f);
-		Near (new Vector3 (3, 1), talk.transform.position);
-		Assert.StartsWith ("You made it through the first levels", dialogue.speechBubbleText.text);
-		wizard.transform.position = new Vector3 (3, 1);
+		List<Transform> spots = Enumerable.Range (0, 6).Select (i => Make ("Spot", i * 3, 1).transform).ToList ();
+		string[] flags = { "UnlockedLevel_11", "UnlockedLevel_21", "UnlockedLevel_31", "UnlockedLevel_40", "BeatFinalBoss" };
+		DialougeController dialogue = null;
+		for (int i = 0; i < 6; i++) {
+			if (i > 0)
+				PlayerPrefs.SetInt (flags [i - 1], 1);
+			GameObject talk = Solid (Make ("OldMan", 0, 1), 2, 2, true);
+			dialogue = talk.AddComponent<DialougeController> ();
+			dialogue.speechBubbleSprite = Add<SpriteRenderer> ("Bubble");
+			dialogue.speechBubbleSprite.color = new Color (1, 1, 1, 0);
+			dialogue.speechBubbleText = Add<Text> ("BubbleText");
+			dialogue.speechBubbleText.color = new Color (0, 0, 0, 0);
+			dialogue.fadeSpeed = 0.05f;
+			OldManController oldMan = talk.AddComponent<OldManController> ();
+			oldMan.dialouge = dialogue;
+			oldMan.Checkpoints = spots;
+			Run (0.05f);
+			Near (spots [i].position, talk.transform.position);
+			Assert.Equal ("pw.OldManBegins_" + Math.Max (i, 1), dialogue.key);
+		}
+		Assert.StartsWith ("You beat Death!", dialogue.speechBubbleText.text);
+		Assert.DoesNotContain ("Exception", log.ToString ());
+		wizard.transform.position = new Vector3 (15, 1);
 		Run (0.5f);
 		Assert.True (dialogue.speechBubbleSprite.color.a >= 1 && dialogue.speechBubbleText.color.a >= 1);
 		wizard.transform.position = new Vector3 (-10, 1);
 		Run (0.5f);
+		Assert.True (dialogue.speechBubbleSprite.color.a <= 0 && dialogue.speechBubbleText.color.a <= 0);
+		wizard.transform.position = new Vector3 (15, 1);
+		Run (0.25f);
+		wizard.transform.position = new Vector3 (-10, 1);
+		Run (1);
 		Assert.True (dialogue.speechBubbleSprite.color.a <= 0 && dialogue.speechBubbleText.color.a <= 0);
 
 		CultureInfo.CurrentUICulture = new CultureInfo ("fr-FR");
