@@ -165,8 +165,9 @@ public class AutoTileSetSprite :WizardBehaviour {
             gates[7] = false;
         }
 
-        // Tells the previous neighbours to re-select their sprites. This covers a neighbour that
-        // has just lost this tile as well as one that has just gained it.
+        // Tells the previous and the new neighbours to re-select their sprites. This covers a
+        // neighbour that has just lost this tile as well as one that has just gained it.
+        contacts.AddRange(contactList);
         foreach (GameObject g in contacts) {
             if (g != null)
                 g.SendMessage("SetDirty", SendMessageOptions.DontRequireReceiver);

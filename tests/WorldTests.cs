@@ -178,10 +178,13 @@ public class WorldTests : SceneTest
 		AutoTileSetSprite[] tiles = { Tile (0, set), Tile (1, set), Tile (2, set) };
 		Run (0.05f);
 		Assert.Equal (new [] { set [28], set [24], set [26] }, tiles.Select (t => t.GetComponent<SpriteRenderer> ().sprite));
-		tiles [2].transform.position = new Vector3 (5.26f, 0.1f);
+		tiles = tiles.Append (Tile (3, set)).ToArray ();
 		Run (0.1f);
-		Assert.Equal (new Vector3 (5.5f, 0), tiles [2].transform.position);
-		Assert.Equal (new [] { set [28], set [26], set [30] }, tiles.Select (t => t.GetComponent<SpriteRenderer> ().sprite));
+		Assert.Equal (new [] { set [28], set [24], set [24], set [26] }, tiles.Select (t => t.GetComponent<SpriteRenderer> ().sprite));
+		tiles [3].transform.position = new Vector3 (5.26f, 0.1f);
+		Run (0.1f);
+		Assert.Equal (new Vector3 (5.5f, 0), tiles [3].transform.position);
+		Assert.Equal (new [] { set [28], set [24], set [26], set [30] }, tiles.Select (t => t.GetComponent<SpriteRenderer> ().sprite));
 	}
 
 	[Fact]
