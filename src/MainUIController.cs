@@ -80,9 +80,11 @@ public class MainUIController : MonoBehaviour
             }
         }
         Spil.Instance.RequestMoreApps();
-        // Subscribes on every Awake and never unsubscribes, so each scene load adds one more
-        // handler to the SDK event.
         Spil.Instance.OnSplashScreenOpenShop +=onOpenShop;
+    }
+    void OnDisable()
+    {
+        Spil.Instance.OnSplashScreenOpenShop -= onOpenShop;
     }
     void onOpenShop()
     {

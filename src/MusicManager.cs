@@ -56,11 +56,13 @@ public class MusicManager : MonoBehaviour {
 			PixelData.coins += response.reward.reward;
 			PixelData.Save ();
 			Debug.Log("REWARDED: " + response.reward.reward);
-			// shopUI is static and must be assigned before any rewarded ad finishes.
+			// Rewarded videos are offered only in the shop, so shopUI is there.
 			shopUI.thankyouPanel.SetActive( true);
 		}
-		ShopUIController.pleaseWaitPanel.SetActive( false);
-		shopUI.CheckForRewardedVideo();
+		if( shopUI){
+			ShopUIController.pleaseWaitPanel.SetActive( false);
+			shopUI.CheckForRewardedVideo();
+		}
 	}
 
 	void AdOpened(){

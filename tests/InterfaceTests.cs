@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using SpilGames.Unity;
 using SpilGames.Unity.Utils;
@@ -129,8 +130,17 @@ public class InterfaceTests : SceneTest
 	[Fact]
 	public void J45_NavigationToTheShopTownAndBack ()
 	{
+		Console.SetError (log);
+		MusicManager.shopUI = null;
+		Music ();
 		MainUIController ui = UI ();
 		Run (0.05f);
+		PixelData.muteAudio = true;
+		Time.timeScale = 0.5f;
+		ui.ShowCBMoreApps ();
+		Run (0.05f);
+		Assert.False (PixelData.muteAudio);
+		Assert.Equal (1f, Time.timeScale);
 		ui.LoadStore ();
 		Run (0.05f);
 		Assert.Equal (new object [] { "Shop", 1 }, new object [] { Application.loadedLevelName, PlayerPrefs.GetInt ("levelBeforeShop") });
@@ -144,21 +154,16 @@ public class InterfaceTests : SceneTest
 		Run (0.05f);
 		Assert.Equal ("Town", Application.loadedLevelName);
 
-		PlayerPrefs.SetInt ("levelBeforeShop", 2);
 		ShopUIController shop = Shop ();
+		Run (0.05f);
+		Spil.Instance.OnSplashScreenOpenShop?.Invoke ();
 		Run (0.05f);
 		shop.acquiredWizard [3] = true;
 		PixelData.coins = 70;
 		shop.ExitShop ();
 		Run (0.05f);
 		Assert.Equal (new [] { 2, 1, 70 }, new [] { Application.loadedLevel, PlayerPrefs.GetInt ("UnlockedWizard_3"), PlayerPrefs.GetInt ("Coins") });
-		PixelData.muteAudio = true;
-		Time.timeScale = 0.5f;
-		Music ();
-		ui.ShowCBMoreApps ();
-		Run (0.05f);
-		Assert.False (PixelData.muteAudio);
-		Assert.Equal (1f, Time.timeScale);
+		Assert.DoesNotContain ("Exception", log.ToString ());
 	}
 
 	[Fact]
