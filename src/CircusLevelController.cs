@@ -58,5 +58,7 @@ public class CircusLevelController : MonoBehaviour
 			PixelData.Save();
 			break;
 		}
+		// A challenge pays once per run.
+		currentChallenge = "null";
 	}
 }

@@ -6,7 +6,6 @@ public class EndOfCircusChallenge : MonoBehaviour
 	{
 		if(coll.gameObject.tag == "Player")
 		{
-			// A reward is paid on every entry by the player.
 			CircusLevelController.challangeSuccess();
 		}
 	}

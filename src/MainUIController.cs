@@ -311,10 +311,11 @@ public class MainUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Practice has no daily limit and does not set currentChallenge.
+    /// Practice has no daily limit and sets a currentChallenge that pays nothing.
     /// </summary>
     public void StartPracticeChallenge ()
     {
+        CircusLevelController.currentChallenge = "practice";
         levelGenerator.GenerateLevels (10);
         spikeWall.spikeMoveSpeed = 0.25f;
         circusPanel.SetActive (false);

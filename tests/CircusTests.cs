@@ -92,6 +92,11 @@ public class CircusTests : SceneTest
 		Assert.Equal (100, PixelData.coins);
 		Assert.True (CircusLevelController.circusSuccessPanel.activeSelf && CircusLevelController.circusUIPanel.activeSelf);
 		Assert.Equal (new Vector3 (-10, 1), ui.spikeWall.transform.position);
+		WizardController.instance.transform.position = new Vector3 (-5, 1);
+		Run (0.1f);
+		WizardController.instance.transform.position = GameObject.Find ("End(Clone)").transform.position;
+		Run (0.1f);
+		Assert.Equal (100, PixelData.coins);
 		ui.CloseSuccessPanel ();
 		Run (0.05f);
 		Assert.True (ui == null && Application.loadedLevelName == "RandomCircusLevel");
@@ -105,6 +110,12 @@ public class CircusTests : SceneTest
 		Assert.True (CircusLevelController.circusFailedPanel.activeSelf);
 		Assert.Equal (0f, ui.spikeWall.spikeMoveSpeed);
 		Assert.Equal (new Vector3 (-10, 1), ui.spikeWall.transform.position);
+		ui.StartPracticeChallenge ();
+		Run (0.05f);
+		WizardController.instance.transform.position = GameObject.Find ("End(Clone)").transform.position;
+		Run (0.1f);
+		Assert.True (CircusLevelController.circusSuccessPanel.activeSelf);
+		Assert.Equal (100, PixelData.coins);
 		Add<UnlockCircus> ("Unlock");
 		Run (0.05f);
 		Assert.Equal (1, PlayerPrefs.GetInt ("UnlockedLevel_50"));
