@@ -29,6 +29,15 @@ public class DeathController : EnemyController
         animAttack2Hash = Animator.StringToHash("Attack2");
     }
 
+    void OnDisable()
+    {
+        // Destroyed at 0 health, possibly before any FixedUpdate has seen it.
+        if (this.health <= 0)
+        {
+            PlayerPrefs.SetInt("BeatFinalBoss", 1);
+        }
+    }
+
     private int lastAttack = 0;
     private bool m_facingRight = false;
     

@@ -422,17 +422,31 @@ public class EnemyTests : SceneTest
 	[Fact]
 	public void J33_DeathClosesInFiresInTurnAndStoresItsDefeat ()
 	{
-		Floor (-5, 5);
-		Wizard (0, 1);
-		DeathController death = Enemy<DeathController> (16, 3);
-		death.projectile = Shot<EnemyProjectile> ();
-		death.projectileInstancePoints.AddRange (new [] { Point (0, 6), Point (0, 7) });
+		Func<DeathController> fight = () => {
+			Floor (-5, 5);
+			Wizard (0, 1);
+			DeathController boss = Enemy<DeathController> (16, 3);
+			boss.projectile = Shot<EnemyProjectile> ();
+			boss.projectileInstancePoints.AddRange (new [] { Point (0, 6), Point (0, 7) });
+			return boss;
+		};
+		fight ();
+		Run (0.5f);
+		Load ("Level1");
+		Assert.Equal (0, PlayerPrefs.GetInt ("BeatFinalBoss"));
+		DeathController death = fight ();
 		Run (1);
 		Assert.True (death.transform.position.x <= 10);
 		Run (2);
 		Assert.True (Count ("Shot(Clone)") >= 3);
-		death.health = 0;
-		Run (0.05f);
+		death.transform.position = new Vector3 (4, 1);
+		death.GetComponent<Rigidbody2D> ().gravityScale = death.maxSpeed = 0;
+		death.GetComponent<Rigidbody2D> ().velocity = Vector2.zero;
+		for (int i = 0; i < 3; i++) {
+			EngineLoop.PressKey (KeyCode.Space);
+			Run (0.5f);
+		}
+		Assert.True (death == null);
 		Assert.Equal (1, PlayerPrefs.GetInt ("BeatFinalBoss"));
 	}
 
