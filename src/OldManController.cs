@@ -32,7 +32,7 @@ public class OldManController : WizardBehaviour {
 				transform.position = Checkpoints[ i+1].position;
 				dialouge.key = keys[ i];
 
-				Debug.Log( dialouge.key = keys[ i]);
+				Debug.Log( dialouge.key);
 			}
 		}
 
