@@ -103,6 +103,9 @@ public class BeardWomanController : EnemyController
 			Flip ();
 		}
 		
+		// Move the enemy
+		Move (m_horizontal, maxSpeed);
+		
 		// Without a target only the patrol above runs; the facing checks below need a player
 		// position.
 		if (!m_player) {

@@ -111,13 +111,13 @@ public class DeathController : EnemyController
         {
             GameObject tmpProj = (GameObject)Instantiate(projectile, projectileInstancePoints[0].position, Quaternion.identity);
             GameObject tmpProj2 = (GameObject)Instantiate(projectile, projectileInstancePoints[1].position, Quaternion.identity);
-            tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Clamp((WizardController.instance.transform.position - transform.position).x, -1, 1);
-            tmpProj2.GetComponent<EnemyProjectile>().speed *= Mathf.Clamp((WizardController.instance.transform.position - transform.position).x, -1, 1);
+            tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Sign((WizardController.instance.transform.position - transform.position).x);
+            tmpProj2.GetComponent<EnemyProjectile>().speed *= Mathf.Sign((WizardController.instance.transform.position - transform.position).x);
         }
         else
         {
             GameObject tmpProj = (GameObject)Instantiate(projectile, projectileInstancePoints[0].position, Quaternion.identity);
-            tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Clamp((WizardController.instance.transform.position - transform.position).x, -1, 1);
+            tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Sign((WizardController.instance.transform.position - transform.position).x);
         }
 
     }

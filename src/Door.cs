@@ -47,7 +47,8 @@ public class Door : WizardBehaviour {
 	/// Removes the lock sprite.
 	/// </summary>
 	public void RemoveLockSprite(){
-		m_doorLock.gameObject.SetActive( false);
+		if( m_doorLock)
+			m_doorLock.gameObject.SetActive( false);
 	}
 
 	/// <summary>

@@ -142,15 +142,15 @@ public class EnemyController : WizardBehaviour
 	}
 
 	/// <summary>
-	/// This operator returns true for a live instance, the reverse of the usual meaning of !.
+	/// This operator returns true for a missing or destroyed instance, the usual meaning of !.
 	/// </summary>
 	public static bool operator !(EnemyController a)
 	{
 		if(a == null)
 		{
-			return false;
-		}else{
 			return true;
+		}else{
+			return false;
 		}
 	}
 }

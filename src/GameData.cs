@@ -30,9 +30,8 @@ public class GameData : MonoBehaviour
 		JSONObject data = new JSONObject(SpilGames.Unity.Spil.Instance.GetConfigValue("enemycoindrop"), -2, false, false);
 		for(int i = 0 ; i < data.Count ; i++)
 		{
-			// Add throws on a key already present, so running this twice in one session would
-			// fail.
-			coinAmounts.Add(data.keys[i], (int)data.GetField(data.keys[i]).n);
+			// Setting by key replaces a count already read, so a scene loaded again reads it anew.
+			coinAmounts[data.keys[i]] = (int)data.GetField(data.keys[i]).n;
 		}
 	}
 }

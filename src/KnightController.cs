@@ -35,7 +35,7 @@ public class KnightController : EnemyController
 
     void FixedUpdate()
     {
-        if (this.health <= 0)
+        if (!dead && this.health <= 0)
         {
             dead = true;
             this.animator.SetTrigger(m_animatorDeadHash);

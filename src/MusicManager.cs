@@ -10,8 +10,15 @@ public class MusicManager : MonoBehaviour {
 	int m_index;
 
 	public static ShopUIController shopUI;
+	static MusicManager instance;
 
 	void Awake(){
+		// A scene loaded again brings a second manager: only the first one stays.
+		if( instance){
+			Destroy( this.gameObject);
+			return;
+		}
+		instance = this;
 		// Survives scene loads, so the music keeps playing between levels.
 		DontDestroyOnLoad( this.gameObject);
 		// Bind our functions.

@@ -74,7 +74,7 @@ public class OcclussionSprite : WizardBehaviour{
 				StopCoroutine( "LerpOcclusion");
 			// The sprite fades out while the player is inside the trigger and back in when the
 			// player leaves.
-			StartCoroutine( LerpOcclusion( (status == false ) ? 0f : 1f) );
+			StartCoroutine( "LerpOcclusion", (status == false ) ? 0f : 1f);
 		} else
 			spriteRenderer.enabled = status;
 	}

@@ -61,8 +61,8 @@ public class Projectile : WizardBehaviour
 	public static bool operator !(Projectile a)
 	{
 		if (a == null)
-			return false;
-		else
 			return true;
+		else
+			return false;
 	}
 }

@@ -66,7 +66,7 @@ public class ReaperController : EnemyController
     private void Fire()
     {
         GameObject tmpProj = (GameObject)Instantiate(projectile, projectileInstancePoint.position, Quaternion.identity);
-        tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Clamp((WizardController.instance.transform.position - transform.position).x, -1, 1);
+        tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Sign((WizardController.instance.transform.position - transform.position).x);
     }
 
     private void SpawnBat()

@@ -77,6 +77,13 @@ public class StrongManController : EnemyController
 			Flip();
 		}
 		
+		// Without a target only the patrol above runs; the steering and facing checks below need
+		// a player position.
+		if(!m_player)
+		{
+			return;
+		}
+		
 		// While guide is set after take-off, a constant sideways force steers the jump toward the
 		// player's current x.
 		if(guide)

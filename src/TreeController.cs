@@ -25,7 +25,7 @@ public class TreeController : EnemyController
             timer = 0;
             attacking = true;
         }
-        else if (timer > ATTACK_INTERVAL * 2)
+        else if (timer > ATTACK_INTERVAL / 2)
         {
             attacking = false;
         }
@@ -55,17 +55,17 @@ public class TreeController : EnemyController
     {
 
         GameObject tmpProj = (GameObject)Instantiate(projectile, projectileInstancePoint.position, Quaternion.identity);
-        tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Clamp((WizardController.instance.transform.position - transform.position).x, -1, 1);
+        tmpProj.GetComponent<EnemyProjectile>().speed *= Mathf.Sign((WizardController.instance.transform.position - transform.position).x);
 
         yield return new WaitForSeconds(0.5f);
 
         GameObject tmpProj2 = (GameObject)Instantiate(projectile, projectileInstancePoint.position, Quaternion.identity);
-        tmpProj2.GetComponent<EnemyProjectile>().speed *= Mathf.Clamp((WizardController.instance.transform.position - transform.position).x, -1, 1);
+        tmpProj2.GetComponent<EnemyProjectile>().speed *= Mathf.Sign((WizardController.instance.transform.position - transform.position).x);
 
         yield return new WaitForSeconds(0.5f);
 
         GameObject tmpProj3 = (GameObject)Instantiate(projectile, projectileInstancePoint.position, Quaternion.identity);
-        tmpProj3.GetComponent<EnemyProjectile>().speed *= Mathf.Clamp((WizardController.instance.transform.position - transform.position).x, -1, 1);
+        tmpProj3.GetComponent<EnemyProjectile>().speed *= Mathf.Sign((WizardController.instance.transform.position - transform.position).x);
 
         yield return new WaitForSeconds(0.5f);
     }

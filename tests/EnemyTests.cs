@@ -53,7 +53,7 @@ public class EnemyTests : SceneTest
 		Assert.Equal (1, Count ("Particles(Clone)"));
 		slime.ApplyDamage (1);
 		Run (0.05f);
-		Assert.True (slime == null);
+		Assert.True (!slime);
 		Assert.False (door.locked || door.transform.FindChild ("DoorLock").gameObject.activeSelf);
 		Assert.Equal (3, Count ("Coin(Clone)"));
 	}
@@ -321,6 +321,10 @@ public class EnemyTests : SceneTest
 		Assert.True (MaxY (strongMan, 3) > 2);
 		Assert.True (strongMan.GetComponent<Animator> ().GetBool ("Jump"));
 		Assert.True (strongMan.transform.position.x < -2);
+		Console.SetError (log);
+		UnityEngine.Object.Destroy (GameObject.Find ("Wizard"));
+		Run (0.5f);
+		Assert.DoesNotContain ("Exception", log.ToString ());
 	}
 
 	[Fact]
@@ -335,6 +339,7 @@ public class EnemyTests : SceneTest
 		woman.spitPoint = Make ("SpitPoint", -0.7f, 1, woman.transform).transform;
 		Run (0.5f);
 		Assert.Equal (0, Count ("Shot(Clone)"));
+		Assert.True (woman.transform.position.x > 0.2f);
 		woman.ApplyDamage (1);
 		Run (1.1f);
 		Assert.Equal (3, Count ("Shot(Clone)"));
@@ -389,8 +394,10 @@ public class EnemyTests : SceneTest
 		Run (1);
 		Assert.Equal (3, Count ("Shot(Clone)"));
 		Assert.Equal (10f, All<EnemyProjectile> () [0].speed);
+		Run (0.5f);
+		Assert.False (tree.roots.activeSelf);
 		wizard.transform.position = new Vector3 (20, 1);
-		Run (2);
+		Run (1.5f);
 		Assert.Equal (20f, tree.roots.transform.position.x, 1);
 		Assert.Equal (2, Count ("TreeBat(Clone)"));
 	}

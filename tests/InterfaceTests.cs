@@ -267,6 +267,12 @@ public class InterfaceTests : SceneTest
 		Load ("Town");
 		Assert.Equal (0.8f, music.audioSource.volume);
 		Assert.True (music != null && music.audioSource.isPlaying);
+		Load ("Level1");
+		MusicManager again = Music ();
+		Run (0.05f);
+		Assert.True (again == null && music != null);
+		Spil.Instance.OnReward (new PushNotificationRewardResponse { data = new PushNotificationRewardResponse.Data { eventData = new PushNotificationRewardResponse.EventData { reward = 25 } } });
+		Assert.Equal (25, PixelData.coins);
 	}
 
 	[Fact]

@@ -91,6 +91,7 @@ public class WizardTests : SceneTest
 		EngineLoop.PressKey (KeyCode.Space);
 		Run (0.02f);
 		Projectile shot = GameObject.Find ("Projectile(Clone)").GetComponent<Projectile> ();
+		Assert.False (!shot || !slime);
 		Assert.Equal (0.4f, shot.transform.position.x, 1);
 		Assert.Equal (10f, shot.rigidbody2D.velocity.x);
 		Assert.True (Sound ("Shoot").isPlaying);

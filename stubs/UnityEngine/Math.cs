@@ -210,6 +210,8 @@ namespace UnityEngine
 
 		public static float Round (float f) { return (float)Math.Round (f, MidpointRounding.ToEven); }
 
+		public static float Sign (float f) { return f >= 0 ? 1 : -1; }
+
 		public static float Clamp (float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 
 		public static float Lerp (float a, float b, float t) { return a + (b - a) * Clamp (t, 0, 1); }

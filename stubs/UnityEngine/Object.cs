@@ -304,6 +304,11 @@ namespace UnityEngine
 			return EngineLoop.StartCoroutine (this, (IEnumerator)EngineLoop.Call (this, methodName), methodName);
 		}
 
+		public Coroutine StartCoroutine (string methodName, object value)
+		{
+			return EngineLoop.StartCoroutine (this, (IEnumerator)EngineLoop.Call (this, methodName, value, true), methodName);
+		}
+
 		public void StopCoroutine (string methodName)
 		{
 			foreach (Coroutine c in EngineLoop.coroutines)
