@@ -133,6 +133,7 @@ public class InterfaceTests : SceneTest
 		Console.SetError (log);
 		MusicManager.shopUI = null;
 		Music ();
+		Wizard ();
 		MainUIController ui = UI ();
 		Run (0.05f);
 		PixelData.muteAudio = true;
@@ -145,6 +146,7 @@ public class InterfaceTests : SceneTest
 		Run (0.05f);
 		Assert.Equal (new object [] { "Shop", 1 }, new object [] { Application.loadedLevelName, PlayerPrefs.GetInt ("levelBeforeShop") });
 		Load ("Level2");
+		Wizard ();
 		UI ();
 		Run (0.05f);
 		Spil.Instance.OnSplashScreenOpenShop ();
