@@ -98,7 +98,7 @@ public class DeathController : EnemyController
             timer = 0;
             attacking = true;
         }
-        else
+        else if (timer > ATTACK_INTERVAL)
         {
             attacking = false;
         }
